@@ -3,8 +3,6 @@ using BiosSetupCmd.Management;
 using CommandLine;
 using Norrano;
 using Norrano.Bios.SetupControlEnvironment;
-using Norrano.Bios.SetupControlEnvironment.Layout;
-using Norrano.Bios.SetupControlEnvironment.Layout.Option;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;

@@ -223,18 +223,12 @@ namespace BiosSetupCmd.Management
         #endregion
 
         /// <summary>
-        /// Collects one aggregate option per item type in the order Bin, OrderedList, Num, Str,
-        /// then the AMITSE list.
+        /// Collects one option per item type in the order of SetupOptionItemTypes, None skipped,
+        /// then the AMITSE Full Screen LOGO Show item.
         /// </summary>
         private void RetrieveSetupOptions(ref List<SetupOption> pCurrentSetupOptions)
         {
-            SetupOption tempSetupOptionBin = null;
-
-            SetupOption tempSetupOptionNum = null;
-
-            SetupOption tempSetupOptionStr = null;
-
-            SetupOption tempSetupOptionOrderedList = null;
+            SetupOption tempSetupOption = null;
 
             SetupOption tempAMITSESetupOptionList = null;  
 
@@ -249,35 +243,22 @@ namespace BiosSetupCmd.Management
             }
 
             // A failure in the general manager skips its remaining types but still lets the AMITSE
-            // list be read.
+            // item be read.
             try
             {
-                m_setupManager.Get(SetupOptionItemTypes.Bin, out tempSetupOptionBin);
-
-                if (tempSetupOptionBin != null)
+                foreach (SetupOptionItemTypes tempItemType in Enum.GetValues(typeof(SetupOptionItemTypes)))
                 {
-                    pCurrentSetupOptions.Add(tempSetupOptionBin);
-                }
+                    if (tempItemType == SetupOptionItemTypes.None)
+                    {
+                        continue;
+                    }
 
-                m_setupManager.Get(SetupOptionItemTypes.OrderedList, out tempSetupOptionOrderedList);
+                    m_setupManager.Get(tempItemType, out tempSetupOption);
 
-                if (tempSetupOptionOrderedList != null)
-                {
-                    pCurrentSetupOptions.Add(tempSetupOptionOrderedList);
-                }
-
-                m_setupManager.Get(SetupOptionItemTypes.Num, out tempSetupOptionNum);
-
-                if (tempSetupOptionNum != null)
-                {
-                    pCurrentSetupOptions.Add(tempSetupOptionNum);
-                }
-
-                m_setupManager.Get(SetupOptionItemTypes.Str, out tempSetupOptionStr);
-
-                if (tempSetupOptionStr != null)
-                {
-                    pCurrentSetupOptions.Add(tempSetupOptionStr);
+                    if (tempSetupOption != null)
+                    {
+                        pCurrentSetupOptions.Add(tempSetupOption);
+                    }
                 }
             }
             catch
@@ -287,7 +268,7 @@ namespace BiosSetupCmd.Management
             // Errors here are swallowed, so the export just lacks the AMITSE entry.
             try
             {
-                m_amitseSetupManager.Get(AMITSESetupOptionItemTypes.List, out tempAMITSESetupOptionList);
+                m_amitseSetupManager.Get(AMITSESetupOptionItemTypes.FullScreenLOGOShow, out tempAMITSESetupOptionList);
 
                 if (tempAMITSESetupOptionList != null)
                 {
