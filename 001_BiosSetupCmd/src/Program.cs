@@ -86,7 +86,8 @@ namespace BiosSetupCmd
                             {
                                 setupWrapper = new SetupManagementWrapper();
 
-                                setupWrapper.SetupFromFile(options.SetupOptionsFile);
+                                if (setupWrapper.SetupFromFile(options.SetupOptionsFile))
+                                    setupWrapper.Flush();
 
                                 if (resultVal == (int)EnumCommandResult.Error)
                                     resultVal = (int)EnumCommandResult.Success;
