@@ -58,16 +58,16 @@ namespace BiosSetupCmd
                         }
                         else
                         {
+                            bSuccess = true;
+
                             if (!string.IsNullOrEmpty(options.LanguageFile) && !string.IsNullOrWhiteSpace(options.LanguageFile))
                             {
                                 langWrapper = new LanguageManagementWrapper();
 
-                                langWrapper.SetupFromFile(options.LanguageFile);
+                                bSuccess &= langWrapper.SetupFromFile(options.LanguageFile);
 
-                                // On the per-category path SetupFromFile's return value is not
-                                // read. Once any category file has been handled the result becomes
-                                // Success and stays Success. For example, a language file plus a
-                                // boot file gives Success whatever each import did.
+                                // Once any category file has been handled the result becomes
+                                // Success; an import that fails turns it to Error below.
                                 if (resultVal == (int)EnumCommandResult.Error)
                                     resultVal = (int)EnumCommandResult.Success;
                             }
@@ -76,7 +76,7 @@ namespace BiosSetupCmd
                             {
                                 bootWrapper = new BootManagementWrapper();
 
-                                bootWrapper.SetupFromFile(options.BootPriorityFile);
+                                bSuccess &= bootWrapper.SetupFromFile(options.BootPriorityFile);
 
                                 if (resultVal == (int)EnumCommandResult.Error)
                                     resultVal = (int)EnumCommandResult.Success;
@@ -86,12 +86,14 @@ namespace BiosSetupCmd
                             {
                                 setupWrapper = new SetupManagementWrapper();
 
-                                if (setupWrapper.SetupFromFile(options.SetupOptionsFile))
-                                    setupWrapper.Flush();
+                                bSuccess &= setupWrapper.SetupFromFile(options.SetupOptionsFile) && setupWrapper.Flush();
 
                                 if (resultVal == (int)EnumCommandResult.Error)
                                     resultVal = (int)EnumCommandResult.Success;
                             }
+
+                            if (!bSuccess)
+                                resultVal = (int)EnumCommandResult.Error;
                         }
                     }
                     else if (options.Output)

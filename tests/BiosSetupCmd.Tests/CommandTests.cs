@@ -34,6 +34,8 @@ namespace BiosSetupCmd.Tests
 
             m_program.Run("-o", "-l", "after.xml");
             Assert.Equal("ja-JP", (String)m_program.Load("after.xml").Element("CodeSelected"));
+
+            Assert.Equal(ProgramRun.SyntaxError, m_program.Run("-i", "-l", "missing.xml"));
         }
 
         [Fact]
@@ -57,6 +59,12 @@ namespace BiosSetupCmd.Tests
 
             m_program.Run("-o", "-b", "after.xml");
             Assert.Equal(new[] { 3, 1, 2, 4, 5 }, m_program.Load("after.xml").Elements().Select(o => (Int32)o.Element("GroupNumber")));
+
+            // A file that lists one group puts it first and keeps the others in their order.
+            m_program.Edit("boot.xml", r => r.Elements().Where(o => (Int32)o.Element("GroupNumber") != 5).Remove());
+            Assert.Equal(ProgramRun.Success, m_program.Run("-i", "-b", "boot.xml"));
+            m_program.Run("-o", "-b", "after.xml");
+            Assert.Equal(new[] { 5, 3, 1, 2, 4 }, m_program.Load("after.xml").Elements().Select(o => (Int32)o.Element("GroupNumber")));
         }
 
         [Fact]
@@ -109,6 +117,15 @@ namespace BiosSetupCmd.Tests
             Assert.Equal(new[] { "BiosSummary", "LanguageConfiguration", "BootLoadOptions", "SetupOptions" },
                 tempRoot.Elements().Select(e => e.Name.LocalName));
             Assert.Equal(7, tempRoot.Element("SetupOptions").Elements().Count());
+
+            // Without the boot module the export fails, and writes no file without the boot order.
+            m_program.LibraryPath = Directory.CreateTempSubdirectory("stand-ins").FullName;
+            foreach (String tempModule in new[] { "BiosFunc.dll", "HiiLib.dll", "kernel32.dll" })
+            {
+                File.Copy(Path.Combine(Environment.GetEnvironmentVariable("LD_LIBRARY_PATH").Split(':')[0], tempModule), Path.Combine(m_program.LibraryPath, tempModule));
+            }
+            Assert.NotEqual(ProgramRun.Success, m_program.Run("-o", "-a", "partial.xml"));
+            Assert.False(File.Exists(m_program.PathOf("partial.xml")));
         }
 
         [Fact]
@@ -129,6 +146,9 @@ namespace BiosSetupCmd.Tests
             Assert.Equal("de-DE", (String)tempRoot.Element("LanguageConfiguration").Element("CodeSelected"));
             Assert.Equal(5, (Int32)tempRoot.Element("BootLoadOptions").Elements().First().Element("GroupNumber"));
             Assert.Equal(1, (Int32)ProgramRun.SetupOption(tempRoot, "Erp").Element("SelectedIdex4Option"));
+
+            m_program.Edit("all.xml", r => r.Element("LanguageConfiguration").Element("CodeSelected").Value = "xx-XX");
+            Assert.Equal(ProgramRun.SyntaxError, m_program.Run("-i", "-a", "all.xml"));
         }
 
         [Fact]
@@ -137,6 +157,9 @@ namespace BiosSetupCmd.Tests
             Assert.Equal(ProgramRun.Success, m_program.Run("-o", "-l", "lang.xml", "-b", "boot.xml", "-s", "setup.xml", "-m", "info.xml"));
 
             Assert.All(new[] { "lang.xml", "boot.xml", "setup.xml", "info.xml" }, f => Assert.True(File.Exists(m_program.PathOf(f))));
+
+            // One import that fails makes the whole run fail, though the other file was applied.
+            Assert.Equal(ProgramRun.SyntaxError, m_program.Run("-i", "-l", "lang.xml", "-b", "missing.xml"));
         }
 
         [Theory]

@@ -55,6 +55,18 @@ namespace BiosSetupCmd.Tests
             Assert.True(tempClock.SetTime(tempTime));
 
             Assert.InRange(tempClock.GetTime(), tempTime, tempTime.AddSeconds(5));
+
+            // A clock the firmware refuses to set gives false.
+            File.Delete(StateFile("clock_offset"));
+            Directory.CreateDirectory(StateFile("clock_offset"));
+            try
+            {
+                Assert.False(tempClock.SetTime(tempTime));
+            }
+            finally
+            {
+                Directory.Delete(StateFile("clock_offset"));
+            }
         }
 
         [Fact]

@@ -18,6 +18,11 @@ namespace BiosSetupCmd.Tests
 
         public String Folder { get; } = Directory.CreateTempSubdirectory("biossetupcmd").FullName;
 
+        /// <summary>
+        /// When set, the folder the program loads the stand-ins from instead of the inherited one.
+        /// </summary>
+        public String LibraryPath { get; set; }
+
         public String PathOf(String fileName)
         {
             return Path.Combine(Folder, fileName);
@@ -36,6 +41,10 @@ namespace BiosSetupCmd.Tests
             }
             tempStartInfo.WorkingDirectory = Folder;
             tempStartInfo.Environment["BIOS_STUB_STATE"] = PathOf("state");
+            if (LibraryPath != null)
+            {
+                tempStartInfo.Environment["LD_LIBRARY_PATH"] = LibraryPath;
+            }
             tempStartInfo.RedirectStandardOutput = true;
             tempStartInfo.RedirectStandardError = true;
 

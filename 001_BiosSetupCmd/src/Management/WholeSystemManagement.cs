@@ -43,8 +43,7 @@ namespace BiosSetupCmd.Management
 
             tempXElements = new List<XElement>();
 
-            // If any part fails, the parts collected before it are still written, and later parts
-            // are missing.
+            // If any part fails, the exception reaches the caller and no file is written.
             RetrieveXElement(ref tempXElements);
            
             try
@@ -70,6 +69,10 @@ namespace BiosSetupCmd.Management
         {
             Boolean tempBoolean = false;
 
+            Boolean tempLanguageBoolean = false;
+
+            Boolean tempBootBoolean = false;
+
             if (String.IsNullOrEmpty(xmlFilePath) || String.IsNullOrWhiteSpace(xmlFilePath))
             {
                 return tempBoolean;
@@ -91,17 +94,16 @@ namespace BiosSetupCmd.Management
                     m_languageManagementWrapper = new LanguageManagementWrapper();
                 }
 
-                // The language result is ignored; only setup options decide the return value.
-                m_languageManagementWrapper.Setup(tempXElementValues.LanguageConfiguration.CodeSelected);
+                // Each part is applied whatever the others did; all must succeed for true.
+                tempLanguageBoolean = m_languageManagementWrapper.Setup(tempXElementValues.LanguageConfiguration.CodeSelected);
 
                 if (m_bootManagementWrapper == null)
                 {
                     m_bootManagementWrapper = new BootManagementWrapper();
                 }
 
-                // The boot order result is ignored as well, and this sorts the deserialized list
-                // in place.
-                m_bootManagementWrapper.Setup(tempXElementValues.BootLoadOptions);
+                // This sorts the deserialized list in place.
+                tempBootBoolean = m_bootManagementWrapper.Setup(tempXElementValues.BootLoadOptions);
 
                 if (m_setupManagementWrapper == null)
                 {
@@ -117,7 +119,7 @@ namespace BiosSetupCmd.Management
                     tempBoolean = m_setupManagementWrapper.Flush();
                 }
 
-                return tempBoolean;
+                return tempBoolean && tempLanguageBoolean && tempBootBoolean;
             }
             catch
             {
@@ -184,8 +186,7 @@ namespace BiosSetupCmd.Management
 
                 m_biosDataRecordWrapper.ToXml(out tempString);
 
-                // An empty string from a wrapper makes Parse throw, which ends collection with the
-                // parts gathered so far.
+                // An empty string from a wrapper makes Parse throw, which ends the export.
                 pCurrentXElements.Add(XElement.Parse(tempString));
 
                 if (m_languageManagementWrapper == null)
@@ -217,7 +218,7 @@ namespace BiosSetupCmd.Management
             }
             catch
             {
-                return;
+                throw;
             }
         }
     }

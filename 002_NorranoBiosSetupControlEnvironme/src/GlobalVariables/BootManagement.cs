@@ -300,6 +300,7 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables
                 // order on little-endian Windows.
                 int loopCount = 0;
                 byte[] itor;
+                byte[] firmwareBootGroupNumber = (byte[])currentBootGroupNumber.Clone();
                 foreach (BootLoadOption bootLoadOption in bootLoadOptions)
                 {
                     // GetBytes of a group number always yields at least two bytes, so the skip
@@ -319,9 +320,20 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables
 
                 }
 
+                // The groups the caller did not list follow in their current order.
+                for (int index = 0; index < piReturn; index++)
+                {
+                    short groupNumber = BitConverter.ToInt16(firmwareBootGroupNumber, index * 2);
+
+                    if (!bootLoadOptions.Any(option => option.GroupNumber == groupNumber))
+                    {
+                        currentBootGroupNumber[loopCount++] = firmwareBootGroupNumber[index * 2];
+                        currentBootGroupNumber[loopCount++] = firmwareBootGroupNumber[index * 2 + 1];
+                    }
+                }
+
                 // The length sent is twice the count from piGetBootOrder, not twice the number of
-                // options given. Entries beyond the given options keep their current values, which
-                // places groups the caller did not list at the end.
+                // options given.
                 piReturn = NativeMethods.piChangeBootOrder(
                     currentBootGroupNumber,
                     piReturn * 2);

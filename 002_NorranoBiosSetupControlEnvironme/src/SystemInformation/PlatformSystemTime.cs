@@ -85,11 +85,9 @@ namespace Norrano.Bios.SetupControlEnvironment.SystemInformation
                 systemTime.wSecond = Convert.ToUInt16(newDateTime.Second);
                 systemTime.wMilliseconds = Convert.ToUInt16(newDateTime.Millisecond);
 
-                // The return value is ignored, so true means only that no exception was thrown.
-                // Setting the clock also needs the system-time privilege.
-                NativeMethods.SetSystemTime(ref systemTime);
-
-                result = true;
+                // The native call returns zero on failure, for example without the system-time
+                // privilege.
+                result = (NativeMethods.SetSystemTime(ref systemTime) != 0);
             }
             catch
             {
