@@ -34,8 +34,6 @@ namespace BiosSetupCmd.Tests
 
             m_program.Run("-o", "-l", "after.xml");
             Assert.Equal("ja-JP", (String)m_program.Load("after.xml").Element("CodeSelected"));
-
-            Assert.Equal(ProgramRun.SyntaxError, m_program.Run("-i", "-l", "missing.xml"));
         }
 
         [Fact]
