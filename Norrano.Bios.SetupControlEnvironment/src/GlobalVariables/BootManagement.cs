@@ -32,7 +32,6 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables
             string[] splitText;
 
             int length = 0;
-            int currentIndex = 0;
             int realLength = 0;
             string description = string.Empty;
 
@@ -208,7 +207,6 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables
 
                     // The same StringBuilder is reused for every group, so the text is copied out
                     // before the next call.
-                    groupText = string.Empty;
                     groupText = groupName.ToString();
 
                     //
@@ -299,22 +297,22 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables
                 // Each group number is written as two bytes, low byte first, which is BitConverter
                 // order on little-endian Windows.
                 int loopCount = 0;
-                byte[] itor;
+                byte[] groupNumberBytes;
                 byte[] firmwareBootGroupNumber = (byte[])currentBootGroupNumber.Clone();
                 foreach (BootLoadOption bootLoadOption in bootLoadOptions)
                 {
                     // GetBytes of a group number always yields at least two bytes, so the skip
                     // branch is never taken.
-                    itor = BitConverter.GetBytes(bootLoadOption.GroupNumber);
+                    groupNumberBytes = BitConverter.GetBytes(bootLoadOption.GroupNumber);
 
-                    if (itor.Count() == 0)
+                    if (groupNumberBytes.Count() == 0)
                     {//Skip this one.
                         
                     }
                     else { 
-                        currentBootGroupNumber[loopCount] = itor[0];
+                        currentBootGroupNumber[loopCount] = groupNumberBytes[0];
                         loopCount++ ;
-                        currentBootGroupNumber[loopCount] = itor[1];  
+                        currentBootGroupNumber[loopCount] = groupNumberBytes[1];  
                         loopCount++ ;
                     }
 
