@@ -80,7 +80,7 @@ namespace Norrano.Bios.SetupControlEnvironment.SystemInformation
 					BiosVariables.piGetBiosBuildDate(out usYear, out byMonth, out byDate); 
 					// DateTime throws for a year, month or day of 0 or out of range. That skips
 					// the port step below and leaves CreateTime and SmiPort unset.
-					pCurrentBiosSummary.CreateTime = new DateTime((int)usYear, (int)byMonth, (int)byDate);
+					pCurrentBiosSummary.CreateTime = new DateTime(usYear, byMonth, byDate);
 				#endregion
 
 				#region Get SMI port

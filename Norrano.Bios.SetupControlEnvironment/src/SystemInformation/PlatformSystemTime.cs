@@ -12,10 +12,10 @@ namespace Norrano.Bios.SetupControlEnvironment.SystemInformation
         {
             public const string ModuleName = "kernel32.dll";
 
-            [DllImport("kernel32.dll", EntryPoint = "GetSystemTime")]
+            [DllImport(ModuleName, EntryPoint = "GetSystemTime")]
             public static extern void GetSystemTime(ref SYSTEMTIME lpSystemTime);
 
-            [DllImport("kernel32.dll", EntryPoint = "SetSystemTime")]
+            [DllImport(ModuleName, EntryPoint = "SetSystemTime")]
             public static extern UInt32 SetSystemTime(ref SYSTEMTIME lpSystemTime);
         }
 

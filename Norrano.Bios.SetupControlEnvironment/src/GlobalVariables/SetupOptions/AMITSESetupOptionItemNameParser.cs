@@ -17,15 +17,15 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables.SetupOptions
             {
                 return pReturn;
             }
-            foreach (var type in Enum.GetValues(typeof(AMITSESetupOptionItemTypes)))
+            foreach (AMITSESetupOptionItemTypes type in Enum.GetValues(typeof(AMITSESetupOptionItemTypes)))
             {
-                tempSettingName = GetText((AMITSESetupOptionItemTypes)type);
+                tempSettingName = GetText(type);
                 if ((!String.IsNullOrEmpty(tempSettingName))
                 && (!String.IsNullOrWhiteSpace(tempSettingName)))
                 {
                     if (String.Compare(settingName, tempSettingName) == 0)
                     {
-                        pReturn = (AMITSESetupOptionItemTypes)type;
+                        pReturn = type;
                         break;
                     }
                 }
