@@ -230,7 +230,7 @@ namespace BiosSetupCmd.Management
         {
             SetupOption tempSetupOption = null;
 
-            SetupOption tempAMITSESetupOptionList = null;  
+            SetupOption tempAMITSESetupOption = null;  
 
             if (pCurrentSetupOptions == null)
             {
@@ -268,11 +268,11 @@ namespace BiosSetupCmd.Management
             // Errors here are swallowed, so the export just lacks the AMITSE entry.
             try
             {
-                m_amitseSetupManager.Get(AMITSESetupOptionItemTypes.FullScreenLOGOShow, out tempAMITSESetupOptionList);
+                m_amitseSetupManager.Get(AMITSESetupOptionItemTypes.FullScreenLOGOShow, out tempAMITSESetupOption);
 
-                if (tempAMITSESetupOptionList != null)
+                if (tempAMITSESetupOption != null)
                 {
-                    pCurrentSetupOptions.Add(tempAMITSESetupOptionList);
+                    pCurrentSetupOptions.Add(tempAMITSESetupOption);
                 }
             }
             catch

@@ -87,7 +87,7 @@ namespace BiosSetupCmd.Management
             {
                 // A file missing the language or boot section makes the next lines throw, which
                 // returns false.
-                BiosSetupConfiguration tempXElementValues = XmlGenerater.SerializeObjectFromXML<BiosSetupConfiguration>(xmlFilePath);
+                BiosSetupConfiguration tempBiosSetupConfiguration = XmlGenerater.SerializeObjectFromXML<BiosSetupConfiguration>(xmlFilePath);
 
                 if (m_languageManagementWrapper == null)
                 {
@@ -95,7 +95,7 @@ namespace BiosSetupCmd.Management
                 }
 
                 // Each part is applied whatever the others did; all must succeed for true.
-                tempLanguageBoolean = m_languageManagementWrapper.Setup(tempXElementValues.LanguageConfiguration.CodeSelected);
+                tempLanguageBoolean = m_languageManagementWrapper.Setup(tempBiosSetupConfiguration.LanguageConfiguration.CodeSelected);
 
                 if (m_bootManagementWrapper == null)
                 {
@@ -103,14 +103,14 @@ namespace BiosSetupCmd.Management
                 }
 
                 // This sorts the deserialized list in place.
-                tempBootBoolean = m_bootManagementWrapper.Setup(tempXElementValues.BootLoadOptions);
+                tempBootBoolean = m_bootManagementWrapper.Setup(tempBiosSetupConfiguration.BootLoadOptions);
 
                 if (m_setupManagementWrapper == null)
                 {
                     m_setupManagementWrapper = new SetupManagementWrapper();
                 }
 
-                tempBoolean = m_setupManagementWrapper.Setup(tempXElementValues.SetupOptions);
+                tempBoolean = m_setupManagementWrapper.Setup(tempBiosSetupConfiguration.SetupOptions);
 
                 // Flush runs only if setup options were applied, so a false here also skips
                 // committing them.

@@ -216,7 +216,7 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables
         {
             bool result = false;
 
-            uint piReturn = 0;
+            uint dataSize = 0;
 
             // Blank codes are rejected before any firmware write.
             if (string.IsNullOrEmpty(newLanguageCode) ||
@@ -231,11 +231,11 @@ namespace Norrano.Bios.SetupControlEnvironment.GlobalVariables
                 Byte[] Utf16Byte = Encoding.Unicode.GetBytes(newLanguageCode);
                 // Characters outside ASCII become '?'. The bytes are sent without a NUL
                 // terminator, so "en-US" sends five bytes.
-                Byte[] Utf8Byte = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, Utf16Byte);
+                Byte[] AsciiByte = Encoding.Convert(Encoding.Unicode, Encoding.ASCII, Utf16Byte);
 
-                piReturn = (uint)Utf8Byte.Length;
+                dataSize = (uint)AsciiByte.Length;
 
-                if (BiosVariables.piSetBiosLanguage(Utf8Byte, piReturn) == 0)
+                if (BiosVariables.piSetBiosLanguage(AsciiByte, dataSize) == 0)
                 {
                     result = true;
                 }
